@@ -1,0 +1,21 @@
+using UnityEngine;
+using SQLite4Unity3d;
+
+public class DatabaseConnector {
+
+	private SQLiteConnection connection;
+	public DatabaseConnector(){
+		var dbname = Config.DB_FILE;
+		var filePath = Application.persistentDataPath + "/" + PlayerPrefsHelper.DBFile;
+		connection = new SQLiteConnection (filePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
+		Logger.Log ("Final PATH: " + filePath);
+	}
+
+	~DatabaseConnector() {
+		connection = null;
+	}
+
+	public SQLiteConnection GetConnection(){
+		return connection;
+	}
+}
