@@ -41,6 +41,7 @@ public class DataMatrixManager : MonoBehaviour {
 
 	void LoadPage(DataMatrix dm) {
 		mScannedDataMatrix = dm;
+		PlayerPrefsHelper.DataMatrixString = dm.data;
 		
 		SoundPlayer.PlayClip(clip);
 		Handheld.Vibrate();

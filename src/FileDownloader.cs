@@ -59,7 +59,7 @@ public class FileDownloader : MonoBehaviour {
 		Logger.Log( req );
 
 		client = new Socket(System.Net.Sockets.AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Unspecified);
-		client.Connect(uri.Host,80);
+		client.Connect(uri.Host,uri.Port);
 		networkStream = new NetworkStream(client);		
 		Byte[] sendBytes = Encoding.Default.GetBytes(req);
 		networkStream.Write(sendBytes,0,sendBytes.Length);

@@ -1,0 +1,7 @@
+public enum ContentType
+{
+	UNITY,
+	MOVIE,
+	WEB,
+	MP3
+}
