@@ -28,22 +28,25 @@ public static class Host
 		Engine.changed = text => { if (texts.Contains(text)) Show(); };
 	}
 
-	// Runs frames until nothing loads, downloads or waits, a few simulated seconds at most.
+	// Runs frames until nothing loads, downloads, waits or changes on screen, a few simulated seconds at most.
 	public static void Settle()
 	{
 		var end = Time.time + 5;
+		bool changed;
 		do
 		{
 			Engine.Frame();
-			if (!Engine.Starting) Show();
+			changed = !Engine.Starting && Show();
 		}
-		while (!Engine.quit && (Engine.Busy || UnityEngine.Object.FindObjectOfType<FileDownloader>() != null) && Time.time < end);
+		while (!Engine.quit && (changed || Engine.Busy || UnityEngine.Object.FindObjectOfType<FileDownloader>() != null) && Time.time < end);
 	}
 
-	static void Show()
+	static bool Show()
 	{
 		var screen = Screen();
-		if (screen != shown) Console.WriteLine(shown = screen);
+		if (screen == shown) return false;
+		Console.WriteLine(shown = screen);
+		return true;
 	}
 
 	public static string Screen()
@@ -85,7 +88,7 @@ public static class Host
 		return label != "" || texture == null ? label : (texture.name + (texture.width > 0 ? " " + texture.width + "x" + texture.height : "")).Trim();
 	}
 
-	// A button's number, scan TEXT, track N, lose N, slider VALUE, escape, sync VERSION, bundle FILE or quit.
+	// A button's number, scan TEXT (the code is held in front of the camera until the frames settle), track N, lose N, slider VALUE, escape, sync VERSION, bundle FILE or quit.
 	public static void Command(string line)
 	{
 		var words = line.Trim().Split(' ', 2);
@@ -97,9 +100,9 @@ public static class Host
 		}
 		else if (words[0] == "scan")
 		{
-			CameraDevice.Instance.frame = null;
-			Engine.Frame();
 			CameraDevice.Instance.frame = Code(rest);
+			Settle();
+			CameraDevice.Instance.frame = null;
 		}
 		else if (words[0] == "track" || words[0] == "lose")
 		{

@@ -171,7 +171,7 @@ public static class Scenes
 
 	static void Browse()
 	{
-		var manager = Manager(Camera(), null);
+		var manager = Manager(Camera(), "");
 		ClickSound(Btn("<", null, () => manager.ChangeObject(-1)));
 		ClickSound(Btn(">", null, () => manager.ChangeObject(1)));
 		Btn("Jelölő", null, () => { manager.PlayButtonSound(); manager.LoadScene(0); });

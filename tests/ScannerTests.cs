@@ -46,14 +46,14 @@ public class ScannerTests
 		App.Type("scan VK-05");
 		App.Click("IGEN");
 		Assert.Equal(2, PlayerPrefsHelper.SelectedBook);
-		Assert.Contains("(kép: 160x160)\n  [3] 5\n  [4] 9", App.Screen);
+		Assert.StartsWith("== Barcode ==\n  [1] 5\n  [2] 9", App.Screen);
 	}
 
 	[Fact]
 	public void A_code_without_page_shows_a_notice_for_three_seconds_and_loads_nothing()
 	{
 		App.Scanner(1);
-		Host.Command("scan XX-1");
+		CameraDevice.Instance.frame = Host.Code("XX-1");
 		Engine.Frame();
 		Assert.Contains("Az oldalhoz egyelőre nincs digitális tartalom.", App.Screen);
 		for (var end = Time.time + 2.9f; Time.time < end;) Engine.Frame();
@@ -106,7 +106,7 @@ public class ScannerTests
 		App.Scanner(1);
 		App.Type("scan XX-1");
 		var texture = GameObject.Find("CameraImage").GetComponent<RawImage>().texture;
-		Assert.Equal(CameraDevice.Instance.frame.Pixels, texture.data);
+		Assert.Equal(Host.Code("XX-1").Pixels, texture.data);
 	}
 
 	[Fact]
