@@ -25,7 +25,7 @@ public static class Host
 		Engine.LoadLevel(0);
 		Show();
 		// A text on screen that changes is shown at once, so each step of a script shows.
-		Engine.changed = text => { if (texts.Contains(text)) Show(); };
+		Engine.changed = text => { if (texts.Contains(text as Text)) Show(); };
 	}
 
 	// Runs frames until nothing loads, downloads, waits or changes on screen, a few simulated seconds at most.
@@ -82,8 +82,9 @@ public static class Host
 
 	static string Describe(GameObject go)
 	{
-		texts.UnionWith(go.GetComponentsInChildren<Text>());
-		var label = string.Join(" ", go.GetComponentsInChildren<Text>().Select(t => t.text));
+		var labels = go.GetComponentsInChildren<Text>().ToList();
+		texts.UnionWith(labels);
+		var label = string.Join(" ", labels.Select(t => t.text));
 		var texture = go.GetComponent<RawImage>()?.texture;
 		return label != "" || texture == null ? label : (texture.name + (texture.width > 0 ? " " + texture.width + "x" + texture.height : "")).Trim();
 	}

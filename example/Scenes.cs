@@ -134,7 +134,8 @@ public static class Scenes
 	static void Marker()
 	{
 		var camera = Camera();
-		var manager = Manager(camera, "Olvasd be az oldalon levő jelölőt!");
+		var planets = Planets(camera);
+		var manager = Manager(planets, "Olvasd be az oldalon levő jelölőt!");
 		var tracking = manager.gameObject.AddComponent<ObjectTracking>();
 		Set(tracking, "markersPos", Enumerable.Range(0, 4).Select(i =>
 		{
@@ -142,7 +143,7 @@ public static class Scenes
 			target.transform.localPosition = new Vector3(0, 0, i % 2 == 0 ? 5 : 30);
 			return Obj("Position", target.gameObject).transform;
 		}).ToArray());
-		Set(tracking, "objects", Planets(camera));
+		Set(tracking, "objects", planets);
 		Set(tracking, "narratorSounds", new[] { "narráció: Föld", "narráció: Hold" }.Select(name =>
 		{
 			var source = Obj("Narrator").AddComponent<AudioSource>();
@@ -171,7 +172,7 @@ public static class Scenes
 
 	static void Browse()
 	{
-		var manager = Manager(Camera(), "");
+		var manager = Manager(Planets(Camera()), "");
 		ClickSound(Btn("<", null, () => manager.ChangeObject(-1)));
 		ClickSound(Btn(">", null, () => manager.ChangeObject(1)));
 		Btn("Jelölő", null, () => { manager.PlayButtonSound(); manager.LoadScene(0); });
@@ -185,13 +186,13 @@ public static class Scenes
 		return camera.transform;
 	}
 
-	static MenuManager Manager(Transform camera, string scanHelp)
+	static MenuManager Manager(GameObject[] planets, string scanHelp)
 	{
 		var manager = Obj("Manager").AddComponent<MenuManager>();
 		Set(manager, "scanHelp", Label("ScanHelp", null, scanHelp).gameObject);
 		Set(manager, "pageText", Label("PageText", null));
 		Set(manager, "pageStrings", new[] { "A Föld a Nap körül kering.", "A Hold a Föld körül kering." });
-		Set(manager, "noMarkerObjects", Planets(camera));
+		Set(manager, "noMarkerObjects", planets);
 		Set(manager, "screenFadeAnim", Obj("ScreenFade").AddComponent<Animator>());
 		Set(manager, "buttonSound", new AudioClip { name = "button" });
 		return manager;
