@@ -59,49 +59,67 @@ public class FileDownloader : MonoBehaviour {
 		Logger.Log( req );
 
 		client = new Socket(System.Net.Sockets.AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Unspecified);
-		client.Connect(uri.Host,uri.Port);
-		networkStream = new NetworkStream(client);		
-		Byte[] sendBytes = Encoding.Default.GetBytes(req);
-		networkStream.Write(sendBytes,0,sendBytes.Length);
-		
-		BinaryReader stream = new BinaryReader(networkStream, Encoding.Default);
-		string responseHeaders = string.Empty;
-		string line;
-		while (true) // продолжаем читать заголовки, пока в потоке не будет встречена пустая строка
+		try
 		{
-			line = string.Empty;
-			char responseChar = 'p';
-			while(true)
-			{
-				responseChar = stream.ReadChar(); // считываем заголовок по одному символу
-				if (responseChar == ((char)13)) break;
-				line +=responseChar;
-			}
-			responseChar = stream.ReadChar(); // избавляемся мз буфера от следующего символа ((char)10)
-			responseHeaders=responseHeaders+line+"\r\n";
-			if (line.Length<=0) break;
-		}
-		Logger.Log(responseHeaders);
-		Regex r = new Regex(@"(?<=Content-Length:\s)\d+", RegexOptions.IgnoreCase);
-		contentLength = uint.Parse(r.Match(responseHeaders).Value);
-
-		Logger.Log(Application.persistentDataPath + "/" + Path.GetFileName(url));
-		if (subDir.Equals (string.Empty)) {
-			fileStream = new FileStream (Application.persistentDataPath + "/" + Path.GetFileName (url), FileMode.Create);
-		} else {
-			System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/" + subDir + "/");
-			fileStream = new FileStream (Application.persistentDataPath + "/" + subDir+ "/" + Path.GetFileName (url), FileMode.Create);
-		}
+			client.Connect(uri.Host,uri.Port);
+			networkStream = new NetworkStream(client);		
+			Byte[] sendBytes = Encoding.Default.GetBytes(req);
+			networkStream.Write(sendBytes,0,sendBytes.Length);
 		
+			BinaryReader stream = new BinaryReader(networkStream, Encoding.Default);
+			string responseHeaders = string.Empty;
+			string line;
+			while (true) // продолжаем читать заголовки, пока в потоке не будет встречена пустая строка
+			{
+				line = string.Empty;
+				char responseChar = 'p';
+				while(true)
+				{
+					responseChar = stream.ReadChar(); // считываем заголовок по одному символу
+					if (responseChar == ((char)13)) break;
+					line +=responseChar;
+				}
+				responseChar = stream.ReadChar(); // избавляемся мз буфера от следующего символа ((char)10)
+				responseHeaders=responseHeaders+line+"\r\n";
+				if (line.Length<=0) break;
+			}
+			Logger.Log(responseHeaders);
+			// Only a 2xx reply is the file. Without Content-Length (a chunked reply) Parse throws.
+			if (!Regex.IsMatch(responseHeaders, @"^HTTP/\S+ 2\d\d"))
+			{
+				Failed(responseHeaders.Substring(0, responseHeaders.IndexOf("\r")));
+				return;
+			}
+			Regex r = new Regex(@"(?<=Content-Length:\s)\d+", RegexOptions.IgnoreCase);
+			contentLength = uint.Parse(r.Match(responseHeaders).Value);
+
+			Logger.Log(Application.persistentDataPath + "/" + Path.GetFileName(url));
+			if (subDir.Equals (string.Empty)) {
+				fileStream = new FileStream (Application.persistentDataPath + "/" + Path.GetFileName (url) + ".part", FileMode.Create);
+			} else {
+				System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/" + subDir + "/");
+				fileStream = new FileStream (Application.persistentDataPath + "/" + subDir+ "/" + Path.GetFileName (url) + ".part", FileMode.Create);
+			}
+		}
+		catch (Exception e)
+		{
+			Failed(e.Message);
+		}
 	}
 
 	void Update() {
 		Byte[] buffer = new Byte[1024 * 256];
 		if (n < contentLength)
 		{
-			if (networkStream.DataAvailable)
+			// Poll is also true once the server has closed the connection; Read then gives 0.
+			if (networkStream.DataAvailable || client.Poll(0, SelectMode.SelectRead))
 			{
 				read = networkStream.Read (buffer, 0, buffer.Length);
+				if (read == 0)
+				{
+					Failed("Connection closed after " + n + " of " + contentLength + " bytes");
+					return;
+				}
 				n += read;
 				fileStream.Write (buffer, 0, read);
 			}
@@ -115,6 +133,8 @@ public class FileDownloader : MonoBehaviour {
 		} else {
 			fileStream.Flush();
 			fileStream.Close();
+			// The file takes its name only once whole, so an interrupted download is not taken for it.
+			File.Move(fileStream.Name, Path.ChangeExtension(fileStream.Name, null), true);
 			client.Close();
 			Finished();
 		}
@@ -123,6 +143,17 @@ public class FileDownloader : MonoBehaviour {
 	void Finished() {
 		if (mDownloadFinishedListener != null)
 			mDownloadFinishedListener();
+		DestroyImmediate(gameObject);
+	}
+
+	// The finished listener does not run: the partial file is deleted, and the caller's next try downloads again.
+	void Failed(string error) {
+		Logger.Log("Download failed: " + url + ": " + error);
+		if (fileStream != null) {
+			fileStream.Close();
+			File.Delete(fileStream.Name);
+		}
+		client.Close();
 		DestroyImmediate(gameObject);
 	}
 }

@@ -1,4 +1,8 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Vuforia;
@@ -123,5 +127,42 @@ public class ScannerTests
 		Host.Settle();
 		Assert.Equal(2, finished);
 		Assert.True(File.Exists(data + "/4/hold20.mp4"));
+	}
+
+	// Answers one request with the given reply, then closes.
+	static string Serve(string reply)
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Task.Run(() =>
+		{
+			using (var client = listener.AcceptTcpClient())
+			{
+				var stream = client.GetStream();
+				var reader = new StreamReader(stream);
+				while (reader.ReadLine() != "") {}
+				stream.Write(Encoding.ASCII.GetBytes(reply));
+			}
+			listener.Stop();
+		});
+		return "http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/files/cut.png";
+	}
+
+	[Fact]
+	public void A_failed_download_stops_keeps_no_file_and_does_not_finish()
+	{
+		var data = App.Scanner(1);
+		var finished = 0;
+		foreach (var url in new[] {
+			Config.WS_URL + "/files/nope.png",
+			Serve("HTTP/1.1 200 OK\r\nContent-Length: 10\r\n\r\nabc"),
+			Serve("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n3\r\nabc\r\n0\r\n\r\n") })
+		{
+			DownloadManager.Instance.Download(url, percent => {}, () => finished++);
+			Host.Settle();
+			Assert.Null(Object.FindObjectOfType<FileDownloader>());
+			Assert.Empty(Directory.GetFiles(data, Path.GetFileName(url) + "*"));
+		}
+		Assert.Equal(0, finished);
 	}
 }
