@@ -8,6 +8,8 @@ public class CameraImage : MonoBehaviour
 	private bool init = false;
 
 	private bool decoding = false;
+
+	private Texture2D texture;
 	
 	private void Start()
 	{
@@ -35,16 +37,21 @@ public class CameraImage : MonoBehaviour
 		}
 		if(vuforia.enabled && CameraDevice.Instance != null && !decoding)
 		{
-			// Each frame copies the RGB888 camera image into a new RGB24 texture and shows it.
+			// Each frame copies the RGB888 camera image into one RGB24 texture, made anew only when
+			// the frame size changes, and shows it.
 			Image cameraImage = CameraDevice.Instance.GetCameraImage(Image.PIXEL_FORMAT.RGB888);
 			if(cameraImage != null)
 			{
 				decoding = true;
-				Texture2D t = new Texture2D(cameraImage.Width, cameraImage.Height, TextureFormat.RGB24, false);
-				cameraImage.CopyToTexture(t);
-				t.Apply();
+				if(texture == null || texture.width != cameraImage.Width || texture.height != cameraImage.Height)
+				{
+					Destroy(texture);
+					texture = new Texture2D(cameraImage.Width, cameraImage.Height, TextureFormat.RGB24, false);
+				}
+				cameraImage.CopyToTexture(texture);
+				texture.Apply();
 				Logger.Log("Set Texture");
-				GetComponent<UnityEngine.UI.RawImage>().texture = t;
+				GetComponent<UnityEngine.UI.RawImage>().texture = texture;
 				decoding = false;
 			}
 		}

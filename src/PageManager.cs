@@ -76,6 +76,7 @@ public class PageManager
 							error =>
 							{
 								Logger.Log(error);
+								PopupManager.Instance.Notification.Hide();
 							});
 						break;
 					}
@@ -186,6 +187,10 @@ public class PageManager
 						downloadFinishedListener();
 					}
 				});
+			}
+			else if (page.marker_dat != null)
+			{
+				DownloadManager.Instance.Download (page.marker_dat, page.id.ToString (), percent => {}, downloadFinishedListener);
 			}
 			else
 			{

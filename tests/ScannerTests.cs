@@ -111,6 +111,8 @@ public class ScannerTests
 		App.Type("scan XX-1");
 		var texture = GameObject.Find("CameraImage").GetComponent<RawImage>().texture;
 		Assert.Equal(Host.Code("XX-1").Pixels, texture.data);
+		App.Type("scan XX-1");
+		Assert.Same(texture, GameObject.Find("CameraImage").GetComponent<RawImage>().texture);
 	}
 
 	[Fact]
@@ -127,6 +129,12 @@ public class ScannerTests
 		Host.Settle();
 		Assert.Equal(2, finished);
 		Assert.True(File.Exists(data + "/4/hold20.mp4"));
+		var datOnly = DatabaseManager.Instance.GetPageByDatamatrix("NR-07");
+		datOnly.marker_dat = page.marker_dat;
+		PageManager.Instance.Download(datOnly, percent => {}, () => finished++);
+		Host.Settle();
+		Assert.Equal(3, finished);
+		Assert.True(PageManager.Instance.IsDownloaded(datOnly));
 	}
 
 	// Answers one request with the given reply, then closes.
