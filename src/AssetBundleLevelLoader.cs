@@ -32,6 +32,7 @@ public class AssetBundleLevelLoader : MonoBehaviour {
 				Debug.LogError(www.error);
 				if (onError != null)
 					onError(www.error);
+				running = false;
 				yield break;
 			}
 			

@@ -35,15 +35,17 @@ public class BookSelectorController : MonoBehaviour
 			startPosition += go.GetComponent<RectTransform>().sizeDelta.x * go.transform.localScale.x + 20;
 		}
 
-		// Content width is the count times the scaled width of the last button, so all buttons are
-		// assumed to share one size.
-		contentTransform.sizeDelta = new Vector2(booklist.Count * go.GetComponent<RectTransform>().sizeDelta.x * go.transform.localScale.x, contentTransform.sizeDelta.y); 
+		// Content width is where the next button would start: every scaled width and its gap.
+		contentTransform.sizeDelta = new Vector2(startPosition, contentTransform.sizeDelta.y); 
 	}
 
 	private IEnumerator LoadImage(string url, GameObject go)
 	{
-		WWW www = new WWW (url);
-		yield return www;
-		go.GetComponent<UnityEngine.UI.RawImage> ().texture = www.texture;
+		using (WWW www = new WWW (url))
+		{
+			yield return www;
+			if (www.error == null)
+				go.GetComponent<UnityEngine.UI.RawImage> ().texture = www.texture;
+		}
 	}
 }

@@ -31,8 +31,8 @@ public class ButtonLoader : MonoBehaviour
 			startPosition += go.GetComponent<RectTransform>().sizeDelta.x * go.transform.localScale.x + space;
 			go.GetComponent<PageButtonScript>().page = page;
 		}
-		// Width is count × (width + space). For example, 5 buttons 100 wide with space 20 give
+		// Width is the sum of each width + space. For example, 5 buttons 100 wide with space 20 give
 		// 600.
-		contentTransform.sizeDelta = new Vector2(pagelist.Count * go.GetComponent<RectTransform>().sizeDelta.x * go.transform.localScale.x + (pagelist.Count * space), contentTransform.sizeDelta.y); 
+		contentTransform.sizeDelta = new Vector2(startPosition, contentTransform.sizeDelta.y); 
 	}	
 }

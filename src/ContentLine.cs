@@ -106,11 +106,11 @@ public class ContentLine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// WEB pages keep their current state, since they have no files.
+	/// WEB pages keep their current state, since they have no files, and so does a row marked ERROR.
 	/// </summary>
 	private void InitState()
 	{
-		if(PageManager.Instance.GetContentType(_page) != ContentType.WEB)
+		if(downloadState != DownloadState.ERROR && PageManager.Instance.GetContentType(_page) != ContentType.WEB)
 		{
 			if(PageManager.Instance.IsDownloaded(_page))
 			{

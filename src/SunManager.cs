@@ -45,7 +45,7 @@ public class SunManager : MonoBehaviour {
 		sunGizmo.localRotation = Quaternion.Euler(-latitudeDegree, 0, value * 180 - 90);
 		sun.localPosition = new Vector3(0, (1f-(sunHeight.Evaluate(value)))* sunMaxHeight, 0);
 		var time = value * 12 * 60 + 6 * 60;
-		timeDisplay.text = ((int)(time/60)).ToString("00") + ":" + (time%60).ToString("00");
+		timeDisplay.text = ((int)(time/60)).ToString("00") + ":" + ((int)(time%60)).ToString("00");
 	}
 
 	public void PlaySliderSound(float value) {

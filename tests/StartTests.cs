@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -33,6 +34,8 @@ public class StartTests
 	{
 		App.Start(App.Scanner(1));
 		Assert.Contains("[2] vulkanok.png", App.Screen);
+		// Two buttons 400 wide after scaling, each followed by a 20 gap.
+		Assert.Equal(840, Object.FindObjectOfType<BookSelectorController>().scrollContent.GetComponent<RectTransform>().sizeDelta.x);
 		App.Click("vulkanok.png");
 		Assert.Contains("* sound: click", App.Output.ToString());
 		Assert.Contains("Betöltés\n  Könyv betöltése folyamatban", App.Output.ToString());
