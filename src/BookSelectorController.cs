@@ -13,11 +13,9 @@ public class BookSelectorController : MonoBehaviour
 	{
 		List<Book> booklist = DatabaseManager.Instance.GetBookList().ToList();
 		RectTransform contentTransform = scrollContent.GetComponent<RectTransform>();
-		RectTransform buttonTransform = bookButtonPrefab.GetComponent<RectTransform>();
-		var go = (GameObject)null;
 		foreach(Book book in booklist)
 		{
-			go = (GameObject)Instantiate(bookButtonPrefab);
+			GameObject go = (GameObject)Instantiate(bookButtonPrefab);
 			go.transform.SetParent(scrollContent.transform);
 			go.GetComponent<RectTransform>().anchoredPosition = new Vector2(startPosition, 0);
 			go.GetComponent<BookButton>().book = book;
@@ -28,8 +26,8 @@ public class BookSelectorController : MonoBehaviour
 
 			// Scales each button to the content height. For example, content 600 high and a button
 			// 200 high give a scale of 3. The button height is truncated to an integer first.
-			var scaleIndex = contentTransform.sizeDelta.y/(int)go.GetComponent<RectTransform>().sizeDelta.y;
-			go.transform.localScale = new Vector3(scaleIndex, scaleIndex, scaleIndex);
+			var scale = contentTransform.sizeDelta.y/(int)go.GetComponent<RectTransform>().sizeDelta.y;
+			go.transform.localScale = new Vector3(scale, scale, scale);
 
 			// The next button starts after the scaled width plus a 20 gap.
 			startPosition += go.GetComponent<RectTransform>().sizeDelta.x * go.transform.localScale.x + 20;

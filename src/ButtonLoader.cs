@@ -19,11 +19,9 @@ public class ButtonLoader : MonoBehaviour
 	{		
 		List<Page> pagelist = DatabaseManager.Instance.GetPageListByBookId(PlayerPrefsHelper.SelectedBook).ToList();
 		RectTransform contentTransform = scrollContent.GetComponent<RectTransform>();
-		RectTransform buttonTransform = buttonPrefab.GetComponent<RectTransform>();
-		var go = (GameObject)null;
 		foreach(Page page in pagelist)
 		{
-			go = (GameObject)Instantiate(buttonPrefab);
+			GameObject go = (GameObject)Instantiate(buttonPrefab);
 			go.transform.SetParent(scrollContent.transform);
 			// SetParent keeps world scale by default, so the local scale is reset to 1 here.
 			go.transform.localScale = new Vector3(1,1,1);

@@ -20,10 +20,7 @@ public class ContentLineLoader : MonoBehaviour
 	{		
 		List<Page> pagelist = DatabaseManager.Instance.GetPageListByBookId(PlayerPrefsHelper.SelectedBook).ToList();
 		RectTransform contentTransform = scrollContent.GetComponent<RectTransform>();
-		RectTransform buttonTransform = buttonPrefab.GetComponent<RectTransform>();
-		var go = (GameObject)null;
-
-		go = (GameObject)Instantiate(titlePrefab);
+		GameObject go = (GameObject)Instantiate(titlePrefab);
 		go.transform.SetParent(scrollContent.transform);
 
 		go.transform.localScale = new Vector3(1,1,1);

@@ -5,7 +5,6 @@ public class DatabaseConnector {
 
 	private SQLiteConnection connection;
 	public DatabaseConnector(){
-		var dbname = Config.DB_FILE;
 		var filePath = Application.persistentDataPath + "/" + PlayerPrefsHelper.DBFile;
 		connection = new SQLiteConnection (filePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
 		Logger.Log ("Final PATH: " + filePath);
