@@ -23,7 +23,7 @@ public class MenuManager : MonoBehaviour {
 	private AudioSource effectSource;
 
 	void Start () {
-		isMarkerScene = Application.loadedLevel == 0 ? true : false;
+		isMarkerScene = Application.loadedLevel == 0;
 
 		if (!isMarkerScene) {
 			Physics.gravity = new Vector3(0, -9.81f, 0);
@@ -70,9 +70,9 @@ public class MenuManager : MonoBehaviour {
 		}
 
 		if (isMarkerScene) {
-			var deti = GameObject.Find("Manager").GetComponent<ObjectTracking>().GetDetectedIndexes();
-			scanHelp.SetActive(deti.Count == 0 ? true : false);
-			pageText.text = deti.Count > 0 ? pageStrings[deti[0] / 2] : string.Empty;
+			var detectedIndexes = GameObject.Find("Manager").GetComponent<ObjectTracking>().GetDetectedIndexes();
+			scanHelp.SetActive(detectedIndexes.Count == 0);
+			pageText.text = detectedIndexes.Count > 0 ? pageStrings[detectedIndexes[0] / 2] : string.Empty;
 		}
 	}
 }
