@@ -101,11 +101,11 @@ public class PageManager
 				PopupManager.Instance.Answer.SetNegative("MÉGSE");
 				PopupManager.Instance.Answer.SetPositive("LETÖLTÉS");
 				PopupManager.Instance.Answer.Show(
-					new PopupManager.AnswerPopup.OnClickListener(() =>
+					() =>
 						{
 							PopupManager.Instance.Answer.Hide();
-						}),
-					new PopupManager.AnswerPopup.OnClickListener(() =>
+						},
+					() =>
 						{
 							PopupManager.Instance.Answer.Hide();
 							
@@ -123,7 +123,7 @@ public class PageManager
 									PopupManager.Instance.Notification.Hide();
 									LoadPage(page);
 								});
-						}));
+						});
 			}
 		}
 	}
