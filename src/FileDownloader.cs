@@ -14,7 +14,7 @@ public class FileDownloader : MonoBehaviour {
 	private String url;
 	private Uri uri;
 	private uint contentLength;
-	private int n;
+	private int downloaded;
 	private int read;
 	private int progress;
 	private NetworkStream networkStream;
@@ -58,7 +58,7 @@ public class FileDownloader : MonoBehaviour {
 				"\r\n";
 		Logger.Log( req );
 
-		client = new Socket(System.Net.Sockets.AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Unspecified);
+		client = new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Unspecified);
 		try
 		{
 			client.Connect(uri.Host,uri.Port);
@@ -97,7 +97,7 @@ public class FileDownloader : MonoBehaviour {
 			if (subDir.Equals (string.Empty)) {
 				fileStream = new FileStream (Application.persistentDataPath + "/" + Path.GetFileName (url) + ".part", FileMode.Create);
 			} else {
-				System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/" + subDir + "/");
+				Directory.CreateDirectory(Application.persistentDataPath + "/" + subDir + "/");
 				fileStream = new FileStream (Application.persistentDataPath + "/" + subDir+ "/" + Path.GetFileName (url) + ".part", FileMode.Create);
 			}
 		}
@@ -109,7 +109,7 @@ public class FileDownloader : MonoBehaviour {
 
 	void Update() {
 		Byte[] buffer = new Byte[1024 * 256];
-		if (n < contentLength)
+		if (downloaded < contentLength)
 		{
 			// Poll is also true once the server has closed the connection; Read then gives 0.
 			if (networkStream.DataAvailable || client.Poll(0, SelectMode.SelectRead))
@@ -117,15 +117,15 @@ public class FileDownloader : MonoBehaviour {
 				read = networkStream.Read (buffer, 0, buffer.Length);
 				if (read == 0)
 				{
-					Failed("Connection closed after " + n + " of " + contentLength + " bytes");
+					Failed("Connection closed after " + downloaded + " of " + contentLength + " bytes");
 					return;
 				}
-				n += read;
+				downloaded += read;
 				fileStream.Write (buffer, 0, read);
 			}
 
-			Logger.Log ("Downloaded: " + n + " of " + contentLength + " bytes ...");
-			progress = (int)(((float)n / (float)contentLength) * 100f);
+			Logger.Log ("Downloaded: " + downloaded + " of " + contentLength + " bytes ...");
+			progress = (int)(((float)downloaded / contentLength) * 100f);
 			Logger.Log ("Downloaded: " + progress);
 			if (mPercentChangeListener != null) {
 				mPercentChangeListener (progress);
