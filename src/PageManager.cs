@@ -174,27 +174,24 @@ public class PageManager
 
 		DownloadManager.Instance.Download (PageHelper.GetDownloadPath(page), page.id.ToString(), percentChangedListener, () =>
 		{
+			FileDownloader.DownloadFinishedListener downloadDat = () =>
+			{
+				if (page.marker_dat != null)
+				{
+					DownloadManager.Instance.Download (page.marker_dat, page.id.ToString (), percent => {}, downloadFinishedListener);
+				}
+				else
+				{
+					downloadFinishedListener();
+				}
+			};
 			if (page.marker_xml != null)
 			{
-				DownloadManager.Instance.Download (page.marker_xml, page.id.ToString(), percent => {}, () =>
-				{
-					if (page.marker_dat != null)
-					{
-						DownloadManager.Instance.Download (page.marker_dat, page.id.ToString (), percent => {}, downloadFinishedListener);
-					}
-					else
-					{
-						downloadFinishedListener();
-					}
-				});
-			}
-			else if (page.marker_dat != null)
-			{
-				DownloadManager.Instance.Download (page.marker_dat, page.id.ToString (), percent => {}, downloadFinishedListener);
+				DownloadManager.Instance.Download (page.marker_xml, page.id.ToString(), percent => {}, downloadDat);
 			}
 			else
 			{
-				downloadFinishedListener();
+				downloadDat();
 			}
 		});
 	}
